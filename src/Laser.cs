@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class TriPoint{
 	public bool enabled;
@@ -68,4 +69,141 @@ public class Triangle{
 	
 	public System.Collections.Generic.List<Triangle> collidePassive = new System.Collections.Generic.List<Triangle>();	// you can think of this as static collidable
 	public System.Collections.Generic.List<Triangle> collideActive = new System.Collections.Generic.List<Triangle>();		// create laser on objects in this list
+}
+
+/// <summary>
+/// Builds a chain of beam segments that bounce off net surfaces; every segment kills the player on
+/// contact.
+/// </summary>
+public class Laser : MonoBehaviour
+{
+	private List<Ray> rays;
+	private List<float> lengths;
+	private List<GameObject> lines;
+
+	void Awake()
+	{
+		gameObject.layer=LayerMask.NameToLayer("Ignore Raycast");	
+	}
+	
+	void Init()
+	{
+		UpdateReflecting();
+	}
+	
+	public void Remove()
+	{
+		if(lines!=null)
+		{
+			foreach(GameObject go in lines) Destroy(go);	
+		}
+		
+		rays=null;
+		lengths=null;
+		lines=null;
+	}
+	
+	void Update ()
+	{
+		if(rays != null && rays.Count > 0)
+		{
+			RaycastHit hit;
+			for(int i=0;i<rays.Count;i++)
+			{
+				// rays[i] and lengths[i] describe the same segment, so both lists must always grow
+				// together.
+				if(Physics.Raycast(rays[i],out hit,lengths[i],GameMgr.i.playerLayer)) GameMgr.i.Die();
+			}
+		}
+	}
+
+		
+	public void UpdateReflecting()
+	{
+		// Effect objects are parented under these segment objects, so they are destroyed with
+		// them.
+		if(lines!=null) foreach(GameObject go in lines) Destroy(go);
+		
+		rays=new List<Ray>();
+		lengths=new List<float>();
+		lines=new List<GameObject>();
+		
+		
+		bool continueSearch=true;
+		
+		Vector3 position = transform.position;
+		Vector3 dir= transform.forward;
+
+		
+		// The chain only continues after a net hit; any other surface or a miss ends it.
+		while(continueSearch)
+		{
+			rays.Add(new Ray(position,dir));
+			RaycastHit hit;
+		
+			continueSearch=Physics.Raycast(rays[rays.Count-1],out hit,100.0f,GameMgr.i.playerLayerInverse);
+		
+		
+			GameObject go = (GameObject)Instantiate(GameMgr.i.laserStart);
+			go.transform.parent=transform;
+			go.transform.position=position;
+			lines.Add(go);
+		
+			LineRenderer line=go.AddComponent<LineRenderer>();
+			line.SetWidth(0.22f,0.22f);
+			line.SetPosition(0,position);
+			line.sharedMaterial = GameMgr.i.laserMaterial;
+			go.transform.LookAt(position+dir);
+			// Prewarms the particles so the effect shows fully formed at once.
+			for (int p=0;p<5;p++) go.particleEmitter.Simulate(1.0f);
+		
+			if(continueSearch)
+			{
+				line.SetPosition(1,position+dir*hit.distance);
+				lengths.Add(hit.distance);
+				
+				Activator act;
+				// netLayer is compared as a bit mask, e.g. layer 9 gives 1<<9 = 512.
+				if((1<<hit.collider.gameObject.layer)==GameMgr.i.netLayer)
+				{
+					dir=Vector3.Reflect(dir,hit.normal).normalized;
+					// Starting just off the surface keeps the next cast from hitting the same net
+					// at distance zero.
+					position=hit.point+dir*0.01f;
+				}
+				else
+				{
+					continueSearch=false;
+					
+					GameObject kabam=(GameObject)Instantiate(GameMgr.i.laserStart);
+					kabam.name="KAPOW1";
+					kabam.transform.parent=go.transform;
+					kabam.transform.position=hit.point;
+					kabam.transform.LookAt(hit.point+hit.normal);
+					for (int p=0;p<5;p++) kabam.particleEmitter.Simulate(1.0f);
+					
+					if((act=hit.collider.GetComponent<Activator>())==null)
+					{
+						kabam=(GameObject)Instantiate(GameMgr.i.laserEnd);
+						kabam.name="KAPOW2";
+						kabam.transform.parent=go.transform;
+						kabam.transform.position=hit.point;
+						kabam.transform.LookAt(hit.point+hit.normal);
+					}
+					else act.ActivateScript(true,kabam);
+				}
+				
+				
+			}
+			else 
+			{
+				line.SetPosition(1,position+dir*100.0f);
+				lengths.Add(100.0f);
+			}
+			// For example, "2 ZOOOON 7.5" names the second segment, 7.5 units long.
+			go.name=lengths.Count+" ZOOOON "+lengths[lengths.Count-1];
+		}
+	}
+	
+	
 }
