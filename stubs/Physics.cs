@@ -1,7 +1,6 @@
 // Stand-in for the game engine (not the engine itself): colliders, rigidbodies, layers and the ray
 // queries that the scripts in src/ make.
 using System;
-using System.Linq;
 
 namespace UnityEngine {
 	public class Collider : Component {
@@ -103,7 +102,7 @@ namespace UnityEngine {
 		static bool Cast (Ray ray, float distance, int layerMask, out RaycastHit hit) {
 			hit = new RaycastHit { distance = distance };
 			bool found = false;
-			foreach (Collider c in Host.All<Collider> ().ToList ()) {
+			foreach (Collider c in Host.All<Collider> ()) {
 				int layer = c.gameObject.layer;
 				found |= layer != 2 && (layerMask & 1 << layer) != 0 && c.Hit (ray, ref hit);
 			}
