@@ -31,6 +31,7 @@ namespace UnityEngine {
 
 		internal static List<T> All<T> () where T : Component => objects.Where (o => o.active).SelectMany (o => o.components.OfType<T> ()).ToList ();
 
+		// one frame: Start for new scripts, rigidbodies and triggers, Update, coroutines, OnGUI, then destroys
 		public static void Frame () {
 			frame++;
 			float dt = Time.deltaTime;
