@@ -19,8 +19,7 @@ public static class Scene {
 		for (int i = 0; i < 3; i++)
 			gm.weaponNumberTextures[i] = new Texture2D { name = "number" + (i + 1) };
 
-		gm.player = Part ("Player", null, new Vector3 (0, 1, 0), new Vector3 (.8f, 1.8f, .8f));
-		gm.player.AddComponent<BoxCollider> ();
+		gm.player = Box ("Player", null, new Vector3 (0, 1, 0), new Vector3 (.8f, 1.8f, .8f));
 		gm.player.layer = LayerMask.NameToLayer ("Player");
 		gm.player.AddComponent<MouseLook> ();
 		GameObject cam = Part ("Camera", gm.player.transform, new Vector3 (0, 1.6f, 0), Vector3.zero);
@@ -39,8 +38,7 @@ public static class Scene {
 		gm.projectile.AddComponent<MeshRenderer> ();
 		gm.projectile.AddComponent<Light> ().enabled = false;
 		gm.thickLine = Part ("ThickLine", null, Vector3.zero, new Vector3 (.05f, .05f, 1));
-		gm.ball = Part ("Ball", null, Vector3.zero, new Vector3 (.5f, .5f, .5f));
-		gm.ball.AddComponent<BoxCollider> ();
+		gm.ball = Box ("Ball", null, Vector3.zero, new Vector3 (.5f, .5f, .5f));
 		gm.ball.AddComponent<Rigidbody> ();
 		gm.laserStart = Part ("LaserStart", null, Vector3.zero, Vector3.zero);
 		gm.laserStart.AddComponent<ParticleEmitter> ();
@@ -57,11 +55,9 @@ public static class Scene {
 			level.active = false;
 			gm.levels[i] = level.AddComponent<Level> ();
 			gm.levels[i].start = Part ("Start", level.transform, new Vector3 (0, 1, 0), Vector3.zero).transform;
-			Part ("Floor", level.transform, new Vector3 (0, -.5f, 6), new Vector3 (20, 1, 20)).AddComponent<BoxCollider> ();
-			Part ("Wall", level.transform, new Vector3 (0, 3, 12), new Vector3 (20, 6, 1)).AddComponent<BoxCollider> ();
-			GameObject exit = Part ("Exit", level.transform, new Vector3 (6, 1, 6), new Vector3 (2, 2, 2));
-			exit.AddComponent<BoxCollider> ();
-			exit.AddComponent<Exit> ();
+			Box ("Floor", level.transform, new Vector3 (0, -.5f, 6), new Vector3 (20, 1, 20));
+			Box ("Wall", level.transform, new Vector3 (0, 3, 12), new Vector3 (20, 6, 1));
+			Box ("Exit", level.transform, new Vector3 (6, 1, 6), new Vector3 (2, 2, 2)).AddComponent<Exit> ();
 		}
 		root.active = true;
 		return gm;
@@ -74,6 +70,13 @@ public static class Scene {
 		go.transform.position = position;
 		if (size.magnitude > 0)
 			go.transform.localScale = size;
+		return go;
+	}
+
+	// the same with a box collider of its size
+	public static GameObject Box (string name, Transform parent, Vector3 position, Vector3 size) {
+		GameObject go = Part (name, parent, position, size);
+		go.AddComponent<BoxCollider> ();
 		return go;
 	}
 }

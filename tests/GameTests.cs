@@ -54,11 +54,7 @@ public class GameTests {
 		Run (1);
 	}
 
-	GameObject Put (string name, Vector3 position, Vector3 size) {
-		GameObject go = Scene.Part (name, level1, position, size);
-		go.AddComponent<BoxCollider> ();
-		return go;
-	}
+	GameObject Put (string name, Vector3 position, Vector3 size) => Scene.Box (name, level1, position, size);
 
 	// turns the player until the muzzle points at the target
 	void Aim (Vector3 target) {
