@@ -7,9 +7,10 @@ public class Explode : MonoBehaviour {
 			return;
 		}
 		
-		gameObject.SetActiveRecursively (false);
+		// The bounds are read while the object is still active; an inactive one has empty bounds.
 		print (renderer.bounds.center);
 		GameMgr.i.CreateExplosion (renderer.bounds.center);
+		gameObject.SetActiveRecursively (false);
 		// update all lasers since we've removed triangles
 		GameMgr.i.levels[GameMgr.i.currentLevelIndex].UpdateLasers ();
 	}

@@ -56,8 +56,8 @@ namespace UnityEngine {
 			}
 		}
 
-		// the object's box
-		public Bounds bounds => new Bounds { center = transform.position, extents = transform.localScale * .5f };
+		// the object's box; empty while the object is inactive
+		public Bounds bounds => gameObject.active ? new Bounds { center = transform.position, extents = transform.localScale * .5f } : new Bounds ();
 	}
 
 	public class MeshRenderer : Renderer { }

@@ -36,6 +36,7 @@ public class GameTests {
 	List<Triangle> Triangles => Field<List<Triangle>> ("triangles");
 	Mesh Net => Field<Mesh> ("netMesh");
 	string AimText => Host.Gui.Skip (1).First ().text;
+	static List<GameObject> Spawned => (List<GameObject>)typeof (Host).GetField ("objects", BindingFlags.Static | BindingFlags.NonPublic).GetValue (null);
 
 	static void Click (string button) {
 		Rect r = Host.Gui.Single (g => g.kind == "button" && g.text == button).rect;
@@ -270,6 +271,7 @@ public class GameTests {
 		Assert.False (door.active);
 		s3.ActivateScript (true, beam);
 		Assert.False (crate.active);
+		Near (crate.transform.position, Spawned.Last (o => o.name == "Explosion").transform.position);
 		s3.Remove ();
 		s3.ActivateScript (true, beam);
 		Run (1);
