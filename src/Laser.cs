@@ -135,8 +135,9 @@ public class Laser : MonoBehaviour
 		Vector3 dir= transform.forward;
 
 		
-		// The chain only continues after a net hit; any other surface or a miss ends it.
-		while(continueSearch)
+		// The chain only continues after a net hit; any other surface or a miss ends it, and so
+		// does the 50th segment, so a beam caught between facing nets can't bounce forever.
+		while(continueSearch && rays.Count<50)
 		{
 			rays.Add(new Ray(position,dir));
 			RaycastHit hit;

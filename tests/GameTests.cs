@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -245,6 +246,17 @@ public class GameTests {
 		player.position = new Vector3 (2.25f, 1, 8.9f);
 		Run (1);
 		Assert.Equal (1, Played ("soundDie"));
+	}
+
+	[Fact]
+	public async Task ABeamBetweenTwoFacingNetsEnds () {
+		GameObject laser = Scene.Part ("Laser", level1, new Vector3 (0, 1.8f, 8), Vector3.zero);
+		laser.transform.LookAt (new Vector3 (0, 1.8f, 12));
+		laser.AddComponent<Laser> ();
+		StartLevel1 ();
+		gm.AddTriangle (new[] { A, B, C });
+		Vector3 back = new Vector3 (0, 0, -6.5f);
+		await Task.Run (() => gm.AddTriangle (new[] { A + back, B + back, C + back })).WaitAsync (System.TimeSpan.FromSeconds (10));
 	}
 
 	[Fact]
