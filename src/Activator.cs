@@ -13,6 +13,8 @@ public class Activator : MonoBehaviour {
 	public bool byBall;
 	// can this thing be activated once or multiple times
 	public bool activateOnce;
+	// the object that hit it last, which the watcher follows
+	GameObject source;
 	
 	// make sure it's off when it's supposed to be off
 	public void Start () {
@@ -30,25 +32,28 @@ public class Activator : MonoBehaviour {
 	// the method that activates, pass if the script is activated by laser or testObject
 	// the testObject is the object (laser) that activates it and removes it (when the laser is not aiming at it anymore)
 	public void ActivateScript (bool isLaser, GameObject testObject){
-		// A call only counts when its source kind matches byLaser; an already enabled script is
-		// skipped, so repeated hits start no second watcher.
-		if (script != null && !script.enabled && byLaser == isLaser){ // if it's able to activate and is not activated
+		// A call only counts when byLaser or byBall allows its source kind. An already enabled script
+		// only takes the new source (a re-traced beam's hit), so repeated hits start no second watcher.
+		if (isLaser ? byLaser : byBall){
+			source = testObject;
+		}
+		if (script != null && !script.enabled && (isLaser ? byLaser : byBall)){ // if it's able to activate and is not activated
 			GameMgr.i.audio.PlayOneShot (GameMgr.i.soundActivate);
 			
 			script.enabled = true;
 			
 			if (!activateOnce){
-				StartCoroutine (WatchLaserCR (testObject));
+				StartCoroutine (WatchLaserCR ());
 			}
 		}
 	}
 	
 	// watching the script that is activating activator to see if it's still aiming at activator
 	// if it stops aiming (script is disabled) then turn off activator
-	IEnumerator WatchLaserCR (GameObject testObject){
-		// The loop ends when testObject is destroyed or something else disables the script; either
-		// way Remove turns it off.
-		while (script.enabled && testObject != null){
+	IEnumerator WatchLaserCR (){
+		// The loop ends when the last source is destroyed or something else disables the script;
+		// either way Remove turns it off.
+		while (script.enabled && source != null){
 			yield return null;
 		}
 		

@@ -243,6 +243,12 @@ public class GameTests {
 		FireTriangle (A, B, C);
 		Assert.True (lamp.enabled);
 		Assert.Equal (1, Played ("soundActivate"));
+		// another triangle re-traces the beam, which still hits the switch
+		Host.Mouse (1);
+		Run (1);
+		gm.AddTriangle (new[] { new Vector3 (-8, 1, 11.5f), new Vector3 (-6, 1, 11.5f), new Vector3 (-7, 3, 11.5f) });
+		Run (2);
+		Assert.True (lamp.enabled);
 		player.position = new Vector3 (2.25f, 1, 8.9f);
 		Run (1);
 		Assert.Equal (1, Played ("soundDie"));
