@@ -34,10 +34,11 @@ public class Activator : MonoBehaviour {
 	public void ActivateScript (bool isLaser, GameObject testObject){
 		// A call only counts when byLaser or byBall allows its source kind. An already enabled script
 		// only takes the new source (a re-traced beam's hit), so repeated hits start no second watcher.
-		if (isLaser ? byLaser : byBall){
+		bool byThisKind = isLaser ? byLaser : byBall;
+		if (byThisKind){
 			source = testObject;
 		}
-		if (script != null && !script.enabled && (isLaser ? byLaser : byBall)){ // if it's able to activate and is not activated
+		if (script != null && !script.enabled && byThisKind){ // if it's able to activate and is not activated
 			GameMgr.i.audio.PlayOneShot (GameMgr.i.soundActivate);
 			
 			script.enabled = true;
