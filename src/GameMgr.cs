@@ -465,8 +465,8 @@ public class GameMgr : MonoBehaviour
 			Vector3 aimPos = aim.transform.position;
 			// The label font shrinks by one point per world unit of distance and is clamped to at
 			// least 1. At 10 units the size is 22.
-			int alpha = (int)(32 - Vector3.Distance(mainCam.transform.position, aimPos));
-			aimStyle.fontSize = aimStyleShadow.fontSize = alpha < 1 ? 1 : alpha;
+			int fontSize = (int)(32 - Vector3.Distance(mainCam.transform.position, aimPos));
+			aimStyle.fontSize = aimStyleShadow.fontSize = fontSize < 1 ? 1 : fontSize;
 			
 			Vector3 aimPoint = mainCam.WorldToScreenPoint(aimPos);
 			float gx = aimPoint.x;
@@ -491,14 +491,14 @@ public class GameMgr : MonoBehaviour
 					if (screenPoint.z < 0) // behind cam
 						continue;
 					
-					int alpha = (int)(40 - Vector3.Distance(mainCam.transform.position, triPoints[i].pos));
-					alpha = alpha < 1 ? 1 : alpha;
-					pointStyleShadows[i].fontSize = pointStyles[i].fontSize = alpha;
+					int fontSize = (int)(40 - Vector3.Distance(mainCam.transform.position, triPoints[i].pos));
+					fontSize = fontSize < 1 ? 1 : fontSize;
+					pointStyleShadows[i].fontSize = pointStyles[i].fontSize = fontSize;
 					
 					
 					float x = screenPoint.x;
 					float y = Screen.height - screenPoint.y - (pointStyles[i].fontSize * 1.5f);
-					string text = ((i + 1)).ToString();
+					string text = (i + 1).ToString();
 					GUI.Label(new Rect(x - 2, y - 2, 0, 0), text, pointStyleShadows[i]);
 					GUI.Label(new Rect(x + 2, y - 2, 0, 0), text, pointStyleShadows[i]);
 					GUI.Label(new Rect(x + 2, y + 2, 0, 0), text, pointStyleShadows[i]);
@@ -590,19 +590,19 @@ public class GameMgr : MonoBehaviour
 		if (Physics.Raycast(t2.pos, diff.normalized, diff.magnitude, netLayerInverse))
 			return false;
 		
-		float ttt = Vector3.Distance(t1.pos, t2.pos);
-		if (ttt > lineDistanceMax || ttt < lineDistanceMin)
+		float distance = Vector3.Distance(t1.pos, t2.pos);
+		if (distance > lineDistanceMax || distance < lineDistanceMin)
 			return false;
 		
-		GameObject tco = (GameObject) Instantiate(thickLine);
-		tco.name = "DODOOOM";
-		tco.transform.position = t2.pos;
-		tco.transform.localScale = new Vector3(thickLine.transform.localScale.x, thickLine.transform.localScale.y, diff.magnitude);
-		tco.transform.LookAt(t1.pos);
-		tco.transform.parent = trisAndLines;
+		GameObject newLine = (GameObject) Instantiate(thickLine);
+		newLine.name = "DODOOOM";
+		newLine.transform.position = t2.pos;
+		newLine.transform.localScale = new Vector3(thickLine.transform.localScale.x, thickLine.transform.localScale.y, diff.magnitude);
+		newLine.transform.LookAt(t1.pos);
+		newLine.transform.parent = trisAndLines;
 		
-		t1.SetLine(tco);
-		t2.SetLine(tco);
+		t1.SetLine(newLine);
+		t2.SetLine(newLine);
 		
 		return true;
 	}
@@ -657,15 +657,15 @@ public class GameMgr : MonoBehaviour
 		// Rotates the triangle flat onto the XZ plane so its edge vectors can serve as planar UVs,
 		// with vertex 0 at (0,0).
 		Quaternion q = Quaternion.FromToRotation(normal, Vector3.up);  
-		Vector3 n = q * (vs[1] - vs[0]); 
-		Vector3 nn = q * (vs[2] - vs[0]); 
+		Vector3 edge1 = q * (vs[1] - vs[0]); 
+		Vector3 edge2 = q * (vs[2] - vs[0]); 
 		uv.Add(new Vector2(0, 0));
-		uv.Add(new Vector2(n.x, n.z));
-		uv.Add(new Vector2(nn.x, nn.z));
+		uv.Add(new Vector2(edge1.x, edge1.z));
+		uv.Add(new Vector2(edge2.x, edge2.z));
 
 		uv.Add(new Vector2(0, 0));
-		uv.Add(new Vector2(nn.x, nn.z));
-		uv.Add(new Vector2(n.x, n.z));
+		uv.Add(new Vector2(edge2.x, edge2.z));
+		uv.Add(new Vector2(edge1.x, edge1.z));
 
 		// triangles
 		int offset = netMesh.triangles.Length;
