@@ -62,13 +62,13 @@ public class Triangle{
 	/// <summary>
 	/// Stays -1 until the triangle is assigned a slot.
 	/// </summary>
-	public int index = -1;	// position in Level.triangles array
+	public int index = -1;	// position in GameMgr.triangles list
 	
 	public GameObject[] points = new GameObject[3];
 	public GameObject[] lines = new GameObject[3];
 	
-	public System.Collections.Generic.List<Triangle> collidePassive = new System.Collections.Generic.List<Triangle>();	// you can think of this as static collidable
-	public System.Collections.Generic.List<Triangle> collideActive = new System.Collections.Generic.List<Triangle>();		// create laser on objects in this list
+	public List<Triangle> collidePassive = new List<Triangle>();	// you can think of this as static collidable
+	public List<Triangle> collideActive = new List<Triangle>();		// create laser on objects in this list
 }
 
 /// <summary>
